@@ -1,0 +1,52 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using CardGameFramework;
+
+namespace CardGameFramework
+{
+    public class CameraBehaviour : MonoBehaviour
+    {
+        public float shakeDuration;
+        public Vector2 ShakeRange;
+
+        private void OnEnable()
+        {
+            CardGamelogic.InValidMoveEvent += CardBehaviour_OnInValidMove;
+        }
+
+        private void OnDisable()
+        {
+            CardGamelogic.InValidMoveEvent -= CardBehaviour_OnInValidMove;
+        }
+
+        void CardBehaviour_OnInValidMove(CardGamelogic cgl)
+        {
+            ShakeEffect();
+        }
+
+        public void ShakeEffect()
+        {
+            StartCoroutine(StartShakeEffect());
+        }
+
+        /// <summary>
+        /// Random offsets add up each frame for shakeDuration seconds, scaled by 0.1. The start
+        /// position is then restored exactly.
+        /// </summary>
+        IEnumerator StartShakeEffect()
+        {
+            float time = Time.time;
+            float dif = Time.time - time;
+            var initPos = transform.position;
+            while (dif <= shakeDuration)
+            {
+                transform.position += new Vector3(UnityEngine.Random.Range(ShakeRange.x, ShakeRange.y) * 0.1f, UnityEngine.Random.Range(ShakeRange.x, ShakeRange.y) * 0.1f, 0);
+                dif = Time.time - time;
+                yield return null;
+            }
+            transform.position = initPos;
+        }
+    }
+}

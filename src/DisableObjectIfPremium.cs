@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DisableObjectIfPremium : MonoBehaviour
+{
+
+    void OnEnable ()
+    {
+        
+    }
+}
