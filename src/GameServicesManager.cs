@@ -5,6 +5,7 @@ using UnityEngine;
 using VoxelBusters.NativePlugins;
 using VoxelBusters.NativePlugins.GameServices;
 using VoxelBusters.Utility;
+using CardGameFramework;
 
 /// <summary>
 /// Turns game events into achievement progress and leaderboard scores. Progress is sent as a

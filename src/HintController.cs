@@ -108,8 +108,9 @@ public class HintController : MonoBehaviour
 	/// </summary>
 	void ShowHint()
     {
-		// Looked up on demand because the field is hidden in the inspector and may be unset.
-		if( gamelogic == null)
+		// Looked up on demand because the field is hidden in the inspector and may be unset, or
+		// hold a controller that the game mode has switched off since.
+		if( gamelogic == null || !gamelogic.gameObject.activeInHierarchy )
 		{
 			gamelogic = FindObjectOfType<CardGamelogic>();
 		}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using CardGameFramework;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Keeps the hint list for one game logic instance. The list is created empty in the constructor.
@@ -16,9 +17,34 @@ public class SolitaireHintLogic
         this.hints = new List<HintData>();
     }
 
+    /// <summary>
+    /// Searches the logic's CardsOnTable (with the top drawn card that HintController adds): each
+    /// free king, then each free pair summing to 13. With none of those, one hint on the deck while
+    /// the deck or the drawn pile has cards: its top card, or the empty deck spot.
+    /// </summary>
     public void GetPossibleHints()
     {
-
+        hints.Clear();
+        List<CardBehaviour> freeCards = m_gamelogic.CardsOnTable.FindAll(m_gamelogic.IsCardCanMove);
+        foreach (CardBehaviour card in freeCards.Where(c => c.GetCard().GetCardIntValue() == 13))
+        {
+            hints.Add(new HintData(HintType.King, new List<CardBehaviour> { card }));
+        }
+        for (int i = 0; i < freeCards.Count; i++)
+        {
+            for (int j = i + 1; j < freeCards.Count; j++)
+            {
+                if (freeCards[i].IsValidMove(freeCards[j].GetCard()))
+                {
+                    hints.Add(new HintData(HintType.Pair, new List<CardBehaviour> { freeCards[i], freeCards[j] }));
+                }
+            }
+        }
+        if (hints.Count == 0 && (m_gamelogic.CardsOnDeck.Count > 0 || m_gamelogic.DrawnCards.Count > 0))
+        {
+            CardBehaviour deckCard = m_gamelogic.CardsOnDeck.Count > 0 ? m_gamelogic.CardsOnDeck[0] : m_gamelogic.cardGameLayout.DeckHolder.GetComponent<CardBehaviour>();
+            hints.Add(new HintData(HintType.Deck, new List<CardBehaviour> { deckCard }));
+        }
     }
 
 }
@@ -37,4 +63,11 @@ public class HintData
         this.hintType = type;
         this.CardsToHint = cardsToHint;
     }
+}
+
+public enum HintType
+{
+    King,
+    Pair,
+    Deck
 }

@@ -81,9 +81,8 @@ namespace CardGameFramework
             }
         }
         /// <summary>
-        /// Clamped to 0..1, so it works as a blocked flag rather than a true count. Two
-        /// AddBlockedCard calls followed by one RemoveBlockedCard already bring it back to 0 and
-        /// unblock the card.
+        /// The number of cards covering this card, never below 0. A card covered by two stays
+        /// blocked until both have gone: two AddBlockedCard calls need two RemoveBlockedCard calls.
         /// </summary>
         public int numberOfBlockerCards
         {
@@ -95,10 +94,6 @@ namespace CardGameFramework
             set
             {
                 blockerCardsCount = value;
-                if (blockerCardsCount > 1)
-                {
-                    blockerCardsCount = 1;
-                }
                 if (blockerCardsCount < 0)
                 {
                     blockerCardsCount = 0;
