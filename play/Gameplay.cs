@@ -104,16 +104,16 @@ static class Table
             for (int i = 0; i <= row; i++, slot++)
             {
                 var card = logic.CardsOnTable.FirstOrDefault(c => c.CardSlot == slot);
-                text.Append(card == null ? string.Format("{0,2}:    ", slot)
+                text.Append(card == null ? string.Format("{0,2}:     ", slot)
                     : string.Format("{0,2}:{1,-3}{2} ", slot, card.GetCard(), Mark(card)));
             }
             text.Append('\n');
         }
-        text.AppendFormat("Deck: {0} | Drawn: {1}\n", logic.CardsOnDeck.Count, string.Join(" ", logic.DrawnCards.Select(c => c.GetCard().ToString() + Mark(c))));
+        text.AppendFormat("Deck: {0} | Drawn: {1}\n", logic.CardsOnDeck.Count, string.Join(" ", logic.DrawnCards.Select(c => c.GetCard() + Mark(c).Trim())));
     }
 
     static string Mark(CardBehaviour card)
     {
-        return ((PyramidCardBehaviour)card).GlowObject.activeSelf ? "+" : card.gameLogic.IsCardCanMove(card) ? "*" : "";
+        return ((PyramidCardBehaviour)card).GlowObject.activeSelf ? "+" : card.gameLogic.IsCardCanMove(card) ? "*" : " ";
     }
 }

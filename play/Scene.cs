@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using VoxelBusters.NativePlugins;
 
-static class Scene
+public static class Scene
 {
     /// <summary>The UI objects a typed click can reach, by name; the latest first.</summary>
     public static readonly Dictionary<string, List<GameObject>> Named = new Dictionary<string, List<GameObject>>();
