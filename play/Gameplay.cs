@@ -74,8 +74,9 @@ static class Table
     }
 
     static readonly List<string> hinted = new List<string>();
+    static readonly HashSet<string> glowed = new HashSet<string>(), dark = new HashSet<string>();
 
-    /// <summary>Notes the cards that blink while a hint runs, to print once the frames have run.</summary>
+    /// <summary>Notes the cards that blink (their glow goes on and off) while a hint runs, to print once the frames have run.</summary>
     public static void Watch()
     {
         var logic = Logic;
@@ -84,7 +85,8 @@ static class Table
         foreach (var card in logic.CardsOnTable.Concat(logic.CardsOnDeck).Concat(logic.DrawnCards).Append(logic.cardGameLayout.DeckHolder.GetComponent<CardBehaviour>()))
         {
             string name = card.GetCard() == null ? "empty deck" : card.myCardList == logic.CardsOnDeck ? "deck" : card.CardSlot >= 0 ? card.CardSlot + ":" + card.GetCard() : card.GetCard().ToString();
-            if (card is PyramidCardBehaviour pyramid && pyramid.GlowObject.activeSelf && !hinted.Contains(name))
+            if (card is PyramidCardBehaviour pyramid && (pyramid.GlowObject.activeSelf ? glowed : dark).Add(name)
+                && glowed.Contains(name) && dark.Contains(name))
                 hinted.Add(name);
         }
     }
@@ -95,6 +97,8 @@ static class Table
         if (hinted.Count > 0)
             text.Append("Hint: " + string.Join(" ", hinted) + "\n");
         hinted.Clear();
+        glowed.Clear();
+        dark.Clear();
         var logic = Logic;
         if (!logic || !logic.isFinishDealCard)
             return;

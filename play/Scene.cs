@@ -141,7 +141,9 @@ public static class Scene
         Undos = game.transform.parent.gameObject.AddComponent<UndoController>();
         Undos.UndoButtons = new[] { AddButton("undo", controls, null) };
         Undos.undoCountText = new[] { Ui("UndoCount", Ui("UndoBadge", controls.transform).transform).AddComponent<TextMeshProUGUI>() };
-        AddButton("menu", controls, null).gameObject.AddComponent<ChangeGameStateOnClick>().newState = UIState.HOME_OVERLAY;
+        // The tutorial is left by playing it to its end: its menu would resume into GAME, which ends it.
+        var menuButton = ScreenPanel("MenuButton", canvas, UIState.GAME);
+        AddButton("menu", menuButton, null).gameObject.AddComponent<ChangeGameStateOnClick>().newState = UIState.HOME_OVERLAY;
         Ui("DrawOneLabel", game.transform).AddComponent<DisableObjectWhenIn3Cards>();
         var score = game.transform.parent.gameObject.AddComponent<FlyingScore>();
         score.text = Ui("FlyingScore", game.transform).AddComponent<TextMeshProUGUI>();
