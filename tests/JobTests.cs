@@ -186,7 +186,7 @@ public class JobTests
         Assert.Contains("Billing: purchase refused", screen);
         Assert.Contains("Transaction State = FAILED", screen);
         Assert.Contains("removeads", game.Screen.Split('\n').Last(l => l.StartsWith("Buttons:")));
-        Assert.Contains("hints 3 | undos 3", game.Send("click tutorial"));
+        Assert.Contains("hints 3 | undos 3", game.Send("click classic"));
         game.Run("click menu", "click settings");
         Assert.Contains("Prompt: There were no purchases made on this account (ok)", game.Send("click restore"));
     }
