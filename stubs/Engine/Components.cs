@@ -67,7 +67,6 @@ namespace UnityEngine
         }
 
         public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 
@@ -120,13 +119,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-
-        public void Play()
-        {
-        }
-
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
         }

@@ -80,11 +80,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (var go in Host.objects.ToArray())
@@ -185,22 +180,6 @@ namespace UnityEngine
                     return found;
             return default(T);
         }
-
-        public T GetComponentInChildren<T>()
-        {
-            if (!activeInHierarchy)
-                return default(T);
-            var found = GetComponent<T>();
-            if (found != null)
-                return found;
-            for (int i = 0; i < transform.childCount; i++)
-            {
-                found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                    return found;
-            }
-            return default(T);
-        }
     }
 
     public class Component : Object
@@ -212,11 +191,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return gameObject.GetComponentInChildren<T>();
         }
     }
 
@@ -255,12 +229,6 @@ namespace UnityEngine
             Host.coroutines.Add(c);
             c.Step();
             return c;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
         }
 
         public void StopAllCoroutines()

@@ -44,8 +44,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static Vector2? touch;
 
-        public static int touchCount { get { return touch.HasValue ? 1 : 0; } }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return down.Contains(key);
@@ -159,11 +157,6 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value));
         }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
     }
 
     public static class Debug
@@ -218,8 +211,6 @@ namespace UnityEngine
         {
             get { return !isDone ? null : request.IsFaulted ? request.Exception.InnerException.Message : request.IsCanceled ? "timed out" : null; }
         }
-
-        public byte[] bytes { get { return isDone && error == null ? request.Result : null; } }
 
         public void LoadImageIntoTexture(Texture2D texture)
         {
