@@ -100,6 +100,9 @@ sealed class Game : IDisposable
     {
         if (!process.HasExited)
             process.Kill();
+        process.WaitForExit();
+        if (Directory.Exists(Data))
+            Directory.Delete(Data, true);
     }
 
     /// <summary>The internet as the game's connection check sees it: any HTTP request gets 200.</summary>
