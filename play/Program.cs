@@ -125,7 +125,7 @@ static class Program
         var prompt = UnityEngine.Object.FindObjectOfType<UIPromptBehaviour>();
         if (prompt)
             text.AppendFormat("Prompt: {0} (ok, cancel)\n", prompt.textUI.text);
-        var onScreen = Scene.Named.Where(p => p.Value.Any(OnScreen)).Select(p => p.Key).OrderBy(n => n);
+        var onScreen = Scene.Named.Where(p => p.Value.Any(Host.Clickable)).Select(p => p.Key).OrderBy(n => n);
         text.Append("Buttons: " + string.Join(" ", onScreen));
         Console.WriteLine(text);
     }
@@ -133,18 +133,5 @@ static class Program
     static string Count(TMPro.TextMeshProUGUI badgeText)
     {
         return badgeText.transform.parent.gameObject.activeSelf ? badgeText.text : "unlimited";
-    }
-
-    static bool OnScreen(GameObject go)
-    {
-        if (!go || !go.activeInHierarchy)
-            return false;
-        for (var t = go.transform; t != null; t = t.parent)
-        {
-            var group = t.GetComponent<CanvasGroup>();
-            if (group != null && !group.blocksRaycasts)
-                return false;
-        }
-        return true;
     }
 }

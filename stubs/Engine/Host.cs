@@ -181,14 +181,8 @@ namespace UnityEngine
         /// <summary>A click on a UI object that is on screen: its IPointerClickHandlers, an interactable Button among them.</summary>
         public static bool Click(GameObject go)
         {
-            if (!go || !go.activeInHierarchy)
+            if (!Clickable(go))
                 return false;
-            for (var t = go.transform; (object)t != null; t = t.parent)
-            {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && !group.blocksRaycasts)
-                    return false;
-            }
             foreach (var c in go.components.ToArray())
             {
                 if (c is IPointerClickHandler handler && (!(c is Behaviour b) || b.isActiveAndEnabled))
@@ -202,6 +196,20 @@ namespace UnityEngine
                         Debug.LogException(e);
                     }
                 }
+            }
+            return true;
+        }
+
+        /// <summary>On screen: active, and under no canvas group that lets clicks through.</summary>
+        public static bool Clickable(GameObject go)
+        {
+            if (!go || !go.activeInHierarchy)
+                return false;
+            for (var t = go.transform; (object)t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && !group.blocksRaycasts)
+                    return false;
             }
             return true;
         }
