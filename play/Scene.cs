@@ -122,10 +122,21 @@ public static class Scene
         removeAds.AddComponent<DisableObjectIfPurchased>();
         LeaderboardPanel = Ui("LeaderboardPanel", home.transform);
         LeaderboardPanel.SetActive(false);
-        var board = AddButton("leaderboard", LeaderboardPanel, null).gameObject.AddComponent<OnClickShowLeaderboardUI>();
-        board.soundOnClick = new AudioClip("Leaderboard");
-        board.leaderboardType = GameServicesManager.LeaderboardType.HIGHEST_SCORE;
-        board.Mode = (int)GameModeManager.GameMode.Classic;
+        var boards = new[] { (GameServicesManager.LeaderboardType.HIGHEST_SCORE, "score"),
+            (GameServicesManager.LeaderboardType.LOWEST_MOVES, "moves"), (GameServicesManager.LeaderboardType.SHORTEST_TIME, "time") };
+        foreach (var mode in new[] { GameModeManager.GameMode.Classic, GameModeManager.GameMode.Strategy })
+        {
+            foreach (var (type, name) in boards)
+            {
+                var board = AddButton(mode.ToString().ToLower() + name, LeaderboardPanel, null).gameObject.AddComponent<OnClickShowLeaderboardUI>();
+                board.soundOnClick = new AudioClip("Leaderboard");
+                board.leaderboardType = type;
+                board.Mode = (int)mode;
+            }
+        }
+        AddButton("boarddraw1", LeaderboardPanel, buttons.OnSelect1CardOptionLeaderBoard);
+        AddButton("boarddraw3", LeaderboardPanel, buttons.OnSelect3CardsOptionLeaderBoard);
+        AddButton("close", LeaderboardPanel, buttons.OnClickExitOverlayMenu);
 
         // Game
         var game = ScreenPanel("GameScreen", canvas, UIState.GAME, UIState.GAME_TUTORIAL);

@@ -203,9 +203,11 @@ public class JobTests
         var screen = game.Run(moves.Split(' ').Select(m => "tap " + m).ToArray());
         Assert.StartsWith("[GAME_WIN] mode Classic | draw 3 | score 210", game.Status);
         Assert.Contains("score reported: HIGHEST_SCORE_BOARD_MODE_1_2 = 210", screen);
-        screen = game.Run("click home", "click bestscore", "click leaderboard", "click achievements");
+        screen = game.Run("click home", "click bestscore", "click boarddraw3", "click classicscore", "click achievements");
         Assert.Contains("leaderboard shown: HIGHEST_SCORE_BOARD_MODE_1_2 (ALL_TIME) scores: [210]", screen);
         Assert.Contains("achievements shown: [Classic Adept 100% completed, Classic Master 10%, Pyramid Master 2%]", screen);
+        Assert.Contains("leaderboard shown: HIGHEST_SCORE_BOARD_MODE_1_1 (ALL_TIME) scores: []", game.Run("click boarddraw1", "click classicscore"));
+        Assert.DoesNotContain("Best scores:", game.Send("click close"));
     }
 
     [Fact]
