@@ -1,9 +1,11 @@
 // The start program: plays the host's part that the Unity engine played. It builds the scene, runs the
 // frames and takes typed commands as the player's taps and clicks, then prints what the screen shows.
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using CardGameFramework;
 using UnityEngine;
 
@@ -28,6 +30,10 @@ static class Program
         }
         Directory.CreateDirectory(Application.persistentDataPath);
         Scene.Build();
+        // The loading screen gives the first connection check time to answer before the home screen starts.
+        var ads = UnityEngine.Object.FindObjectOfType<AdController>();
+        for (var clock = Stopwatch.StartNew(); ads.isChecking && clock.Elapsed.TotalSeconds < 5;)
+            Thread.Sleep(10);
         Host.Run(2f);
         Show();
         string line;
@@ -112,6 +118,10 @@ static class Program
         if (Scene.SettingsPanel.activeSelf)
             text.AppendFormat("Settings: sound {0} | notifications {1} | {2} hand | theme {3}\n", GameSettings.SoundOn ? "on" : "off",
                 GameSettings.NotificationOn ? "on" : "off", GameSettings.RightHandLayout ? "right" : "left", Scene.Themes.name.text);
+        if (Scene.HomePanel.NativeAdMenu.activeInHierarchy)
+            text.AppendFormat("Native ad: {0} ({1})\n", Scene.HomePanel.title.text, Scene.HomePanel.callToAction.text);
+        if (Scene.HomePanel.XPMenu.activeInHierarchy)
+            text.AppendFormat("Cross-promotion: {0}\n", Scene.HomePanel.xpAppName.text);
         if (Scene.LeaderboardPanel.activeInHierarchy)
             text.Append("Best scores: leaderboard\n");
         if (Scene.RewardPanel.blockRaycast.blocksRaycasts)

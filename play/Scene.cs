@@ -20,6 +20,7 @@ public static class Scene
     public static HintController Hints;
     public static UndoController Undos;
     public static CycleThroughImage Themes;
+    public static PanelHomeScreenBehaviour HomePanel;
 
     public static void Build()
     {
@@ -95,7 +96,7 @@ public static class Scene
 
         // Home
         var home = ScreenPanel("HomeScreen", canvas, UIState.HOME);
-        var panel = home.AddComponent<PanelHomeScreenBehaviour>();
+        var panel = HomePanel = home.AddComponent<PanelHomeScreenBehaviour>();
         panel.LeftCardButton = Mode("classic", home, buttons.OnClickClassicMode, UIState.SHOW_AD_BEFORE_GAME_SCREEN);
         panel.RightCardButton = Mode("strategy", home, buttons.OnClickStrategyMode, UIState.SHOW_AD_BEFORE_GAME_SCREEN);
         panel.ThreeCardsMenu = Ui("ThreeCardsMenu", home.transform);

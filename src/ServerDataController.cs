@@ -26,7 +26,7 @@ public class ServerDataController : MonoBehaviour {
     }
 
     public bool IsCrossPromoOn () {
-        return false;
+        return !string.IsNullOrEmpty (xpStoreURL);
     }
 
     public List<string> GetNotifList () {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -42,14 +41,6 @@ sealed class Game : IDisposable
             lines.CompleteAdding();
         });
         Screen = Read();
-        if (online)
-        {
-            for (int i = 0; i < 100 && !Screen.Contains("has internet"); i++)
-            {
-                Thread.Sleep(50);
-                Screen = Send("show");
-            }
-        }
     }
 
     /// <summary>Everything printed up to the end of the next screen (its buttons line, or the usage line).</summary>

@@ -15,6 +15,7 @@ public class JobTests
     {
         using var game = new Game(2);
         Assert.StartsWith("[HOME]", game.Status);
+        Assert.DoesNotContain("calltoaction", game.Screen);
         var screen = game.Send("click classic");
         Assert.StartsWith("[GAME] mode Classic | draw 1 | score 0 | moves 0", game.Status);
         Assert.Contains(Seed2BottomRow, screen);
@@ -26,6 +27,14 @@ public class JobTests
         // 15 and 20 have each lost one of the two cards covering them, and stay blocked
         Assert.Contains("15:8D   16:5C", screen);
         Assert.Contains("20:QC   \n", screen.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void OnlineStartShowsTheNativeAdMenuWhoseButtonsAreItsClicks()
+    {
+        using var game = new Game(online: true);
+        Assert.Contains("Native ad: Stand-in native ad (Install)", game.Screen);
+        Assert.Contains("AudienceNetwork: native ad clicked: YOUR_PLACEMENT_ID", game.Send("click calltoaction"));
     }
 
     [Fact]

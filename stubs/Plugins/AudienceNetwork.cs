@@ -1,5 +1,6 @@
 // Stand-in for the Audience Network native-ad plug-in: LoadAd fills the ad on the next frame with a
-// fixed title, call to action and icon; LoadIconImage makes the icon sprite without any download.
+// fixed title, call to action and icon; LoadIconImage makes the icon sprite without any download. A
+// click on a registered button is printed as the ad's click.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -36,6 +37,11 @@ namespace AudienceNetwork
         public void RegisterGameObjectForImpression (GameObject gameObject, Button[] clickableButtons)
         {
             Debug.Log (string.Format ("AudienceNetwork: native ad {0} shown on {1} with {2} clickable buttons", placementId, gameObject.name, clickableButtons.Length));
+            foreach (var button in clickableButtons)
+                button.onClick.AddListener (() => {
+                    if (!disposed)
+                        Debug.Log ("AudienceNetwork: native ad clicked: " + placementId);
+                });
         }
 
         public void LoadAd ()
