@@ -11,6 +11,7 @@ using UnityEngine;
 
 static class Program
 {
+    static bool paused;
     const string Usage = "Commands: click NAME | tap SLOT|deck|drawn | drag FROM TO | key NAME | wait SECONDS | pause | resume | rotate | show | quit";
 
     static int Main(string[] args)
@@ -80,13 +81,15 @@ static class Program
                 Host.KeyDown(key);
                 return true;
             case "wait" when words.Length == 2 && float.TryParse(words[1], out float seconds):
+                if (paused)
+                    Thread.Sleep(TimeSpan.FromSeconds(seconds));
                 Run(seconds);
                 return true;
             case "pause" when words.Length == 1:
-                Host.Pause(true);
+                Host.Pause(paused = true);
                 return true;
             case "resume" when words.Length == 1:
-                Host.Pause(false);
+                Host.Pause(paused = false);
                 return true;
             case "rotate" when words.Length == 1:
                 (Screen.width, Screen.height) = (Screen.height, Screen.width);
@@ -97,9 +100,10 @@ static class Program
         return false;
     }
 
+    /// <summary>Frames for that much game time; none while the app is in the background, as on a phone.</summary>
     static void Run(float seconds)
     {
-        for (float t = 0; t < seconds; t += Time.deltaTime)
+        for (float t = 0; t < seconds && !paused; t += Time.deltaTime)
         {
             Host.Frame();
             Table.Watch();

@@ -172,6 +172,31 @@ public class JobTests
     }
 
     [Fact]
+    public void OfflineOutOfUndosTheVideoIsNotReady()
+    {
+        using var game = new Game(2);
+        game.Run("click classic", "tap 24", "click undo", "tap 24", "click undo", "tap 24", "click undo");
+        Assert.Contains("Prompt: watch a video", game.Send("click undo"));
+        var screen = game.Send("click ok");
+        Assert.Contains("Prompt: no video is ready yet (ok)", screen);
+        Assert.DoesNotContain("rewarded video shown", screen);
+        Assert.Contains("undos 0", game.Status);
+        Assert.DoesNotContain("Prompt:", game.Send("click ok"));
+    }
+
+    [Fact]
+    public void NoFramesRunWhileTheAppIsPaused()
+    {
+        using var game = new Game(2);
+        game.Send("click classic");
+        var before = game.Status;
+        game.Run("pause", "wait 1");
+        Assert.Equal(before, game.Status);
+        game.Send("resume");
+        Assert.NotEqual(before, game.Status);
+    }
+
+    [Fact]
     public void SettingsToggleAndLastToTheNextRun()
     {
         using (var game = new Game())

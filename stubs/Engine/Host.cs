@@ -27,6 +27,7 @@ namespace UnityEngine
         internal static readonly List<Animator> animators = new List<Animator>();
         internal static int holdDepth;
         static List<Action> later = new List<Action>();
+        static readonly object laterLock = new object();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Builds the scene with the life cycle held back, then wakes it as a scene load does.</summary>
@@ -64,10 +65,11 @@ namespace UnityEngine
             return prefab;
         }
 
-        /// <summary>Runs the action on the next frame.</summary>
+        /// <summary>Runs the action on the next frame; safe to call from any thread.</summary>
         public static void Later(Action action)
         {
-            later.Add(action);
+            lock (laterLock)
+                later.Add(action);
         }
 
         public static void Run(float seconds)
@@ -102,8 +104,12 @@ namespace UnityEngine
                 if (i.time <= Time.time && invokes.Remove(i) && !i.owner.m_destroyed)
                     Send(i.owner, i.method);
             }
-            var actions = later;
-            later = new List<Action>();
+            List<Action> actions;
+            lock (laterLock)
+            {
+                actions = later;
+                later = new List<Action>();
+            }
             foreach (var action in actions)
                 action();
             foreach (var a in animators.ToArray())

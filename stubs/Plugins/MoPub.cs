@@ -1,6 +1,9 @@
-// Stand-in for the MoPub ads plug-in: every request is filled on the next frame and every ad shown
-// is printed and answered at once on the next frame (interstitial dismissed, rewarded video watched).
+// Stand-in for the MoPub ads plug-in: an interstitial or rewarded-video request is fetched over HTTP
+// from the ad network and filled on the frame after it is answered (with no network it stays
+// unfilled); every ad shown is printed and answered on the next frame (interstitial dismissed,
+// rewarded video watched).
 using System;
+using System.Net;
 using UnityEngine;
 
 public enum MoPubAdPosition
@@ -11,6 +14,21 @@ public enum MoPubAdPosition
 
 public static class MoPub
 {
+    const string AdServer = "http://ads.mopub.com/m/ad?id=";
+
+    /// <summary>Runs loaded on the frame loop once the ad network answers the request.</summary>
+    static void Fetch (string adUnitId, Action loaded)
+    {
+        WebClient client = new WebClient ();
+        client.OpenReadCompleted += (sender, e) => {
+            if (e.Error == null) {
+                e.Result.Dispose ();
+                Host.Later (loaded);
+            }
+        };
+        client.OpenReadAsync (new Uri (AdServer + adUnitId));
+    }
+
     public static void initializeRewardedVideo ()
     {
         Debug.Log ("MoPub: rewarded video initialized");
@@ -19,7 +37,7 @@ public static class MoPub
     public static void requestInterstitialAd (string adUnitId)
     {
         Debug.Log ("MoPub: interstitial requested: " + adUnitId);
-        Host.Later (MoPubManager.InterstitialLoaded);
+        Fetch (adUnitId, MoPubManager.InterstitialLoaded);
     }
 
     public static void showInterstitialAd (string adUnitId)
@@ -31,7 +49,7 @@ public static class MoPub
     public static void requestRewardedVideo (string adUnitId)
     {
         Debug.Log ("MoPub: rewarded video requested: " + adUnitId);
-        Host.Later (() => MoPubManager.RewardedVideoLoaded (adUnitId));
+        Fetch (adUnitId, () => MoPubManager.RewardedVideoLoaded (adUnitId));
     }
 
     public static void showRewardedVideo (string adUnitId)
