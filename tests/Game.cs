@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -41,6 +42,13 @@ sealed class Game : IDisposable
             lines.CompleteAdding();
         });
         Screen = Read();
+        // The ad network answers in real time: an online player has a video by the time one is asked for.
+        var text = Screen;
+        for (int i = 0; online && i < 100 && !text.Contains("Found rewarded video"); i++)
+        {
+            Thread.Sleep(50);
+            text += Send("show");
+        }
     }
 
     /// <summary>Everything printed up to the end of the next screen (its buttons line, or the usage line).</summary>
