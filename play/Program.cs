@@ -83,7 +83,8 @@ static class Program
             case "wait" when words.Length == 2 && float.TryParse(words[1], out float seconds):
                 if (paused)
                     Thread.Sleep(TimeSpan.FromSeconds(seconds));
-                Run(seconds);
+                else
+                    Run(seconds);
                 return true;
             case "pause" when words.Length == 1:
                 Host.Pause(paused = true);
