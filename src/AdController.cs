@@ -85,6 +85,7 @@ public class AdController : MonoBehaviour
         MoPub.requestInterstitialAd (interstitialID);
 
         MoPubManager.onInterstitialLoadedEvent += MoPubManager_onInterstitialLoadedEvent;
+        MoPubManager.onInterstitialExpiredEvent += MoPubManager_onInterstitialExpiredEvent;
         MoPubManager.onInterstitialDismissedEvent += ChangeUIStateOnFullScreenAdDismissed;
         MoPubManager.onRewardedVideoReceivedRewardEvent += MoPubManager_onRewardedVideoReceivedRewardEvent;
         MoPubManager.onRewardedVideoLoadedEvent += MoPubManager_onRewardedVideoLoadedEvent;
@@ -109,6 +110,7 @@ public class AdController : MonoBehaviour
     void OnDisable ()
     {
         MoPubManager.onInterstitialLoadedEvent -= MoPubManager_onInterstitialLoadedEvent;
+        MoPubManager.onInterstitialExpiredEvent -= MoPubManager_onInterstitialExpiredEvent;
         MoPubManager.onInterstitialDismissedEvent -= ChangeUIStateOnFullScreenAdDismissed;
         MoPubManager.onRewardedVideoReceivedRewardEvent -= MoPubManager_onRewardedVideoReceivedRewardEvent;
         MoPubManager.onRewardedVideoLoadedEvent -= MoPubManager_onRewardedVideoLoadedEvent;
@@ -202,9 +204,11 @@ public class AdController : MonoBehaviour
                 Utilities.DebugLog ("Doesn't have internet!" + e.Error.ToString ());
                 Utilities.DebugLog ("Check again in 3 seconds");
             } else {
+                e.Result.Dispose ();
                 hasInternet = true;
                 Utilities.DebugLog ("has internet");
             }
+            client.Dispose ();
             isChecking = false;
         });
 
@@ -251,7 +255,9 @@ public class AdController : MonoBehaviour
         shownUndoButtonAd = adForUndo;  
         Utilities.DebugLog ("Show Video Reward");
         MoPub.showRewardedVideo (rewardVideoID);
-        // The next video is requested as soon as one is shown, so a later call can have one ready.
+        // The shown video is used up; the next one is requested at once and is ready when its
+        // loaded callback comes.
+        rewardedVideoReady = false;
         RequestVideoReward ();
     }
 
@@ -308,6 +314,7 @@ public class AdController : MonoBehaviour
             EnableAd (false);
             MoPub.destroyBanner ();
             if (ChanceToShowAd (ServerDataController.Instance.OnLostFullScreenAdChance)) {
+                isInterstitialAdReady = false;
                 MoPub.showInterstitialAd (interstitialID);
                 MoPub.requestInterstitialAd (interstitialID);
             }
@@ -319,6 +326,7 @@ public class AdController : MonoBehaviour
             EnableAd (false);
             MoPub.destroyBanner ();
             if (ChanceToShowAd (ServerDataController.Instance.OnWinFullScreenAdChance)) {
+                isInterstitialAdReady = false;
                 MoPub.showInterstitialAd (interstitialID);
                 MoPub.requestInterstitialAd (interstitialID);
             }
@@ -377,6 +385,7 @@ public class AdController : MonoBehaviour
 
         if (ChanceToShowAd (ServerDataController.Instance.OnNewGameFullScreenAdChance)) {
             if (!CardGameFramework.PlayerStateController.HasSavedData) {
+                isInterstitialAdReady = false;
                 MoPub.showInterstitialAd (interstitialID);
                 MoPub.requestInterstitialAd (interstitialID);
             }
@@ -415,7 +424,7 @@ public class AdController : MonoBehaviour
                 return;
 
             TimeSpan span = System.DateTime.Now.Subtract (LocalNotificationController.nextLocalNotifSchedule);
-            if (span.Minutes >= 0)
+            if (span.TotalMinutes >= 0)
                 return;
             
             // Compares total minutes with the server threshold; for example, a threshold of 5 and
@@ -427,6 +436,7 @@ public class AdController : MonoBehaviour
                 }
                 Utilities.DebugLog ("Total minutes paused: " + SpanOnPause.TotalMinutes);
                 Utilities.DebugLog ("Pause from server: " + ServerDataController.Instance.PauseMinutesToShowAd);
+                isInterstitialAdReady = false;
                 MoPub.showInterstitialAd (interstitialID);
                 MoPub.requestInterstitialAd (interstitialID);
             }

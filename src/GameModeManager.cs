@@ -17,6 +17,11 @@ public class GameModeManager : MonoBehaviour
         UIManager.OnChangeUIStateEvent += DetermineGameMode;
     }
 
+    void OnDestroy()
+    {
+        UIManager.OnChangeUIStateEvent -= DetermineGameMode;
+    }
+
     void DetermineGameMode(UIState _state)
     {
         // Leaving the tutorial resets it and always switches to Classic.

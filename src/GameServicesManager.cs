@@ -183,6 +183,14 @@ public class GameServicesManager : MonoBehaviour
         CardGamelogic.OnTutorialFinishEvent += UnlockTutorialAchievement;
     }
 
+    void OnDestroy()
+    {
+        UIManager.OnChangeUIStateEvent -= SetAchievements;
+        HintController.OnHintButtonPress -= HintController_OnHintButtonPress;
+        CardGamelogic.RestartGameEvent -= CardGamelogic_RestartGameEvent;
+        CardGamelogic.OnTutorialFinishEvent -= UnlockTutorialAchievement;
+    }
+
     private void UnlockTutorialAchievement()
     {
         UnlockAchievements(GameServicesManager.Solitaire_Savvy);

@@ -75,6 +75,8 @@ public class HintController : MonoBehaviour
 	{
 		CardGamelogic.IncreasementHintCounterEvent -= CardGamelogic_IncreasementHintCounterEvent;
          IAPController.OnFinishPurchasedRemoveAd -= IAPController_OnFinishPurchasedRemoveAd;
+        for( int i = 0; i < HintButtons.Length; i++ )
+            HintButtons[ i ].onClick.RemoveListener( ShowHint );
 
 	}
 

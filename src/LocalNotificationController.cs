@@ -69,6 +69,11 @@ public class LocalNotificationController : MonoBehaviour
         GameSettings.OnNotificationSettingChange -= GameSettings_OnNotificationSettingChange;
     }
 
+    void OnDestroy()
+    {
+        UIManager.OnChangeUIStateEvent -= UIManager_OnChangeUIStateEvent;
+    }
+
     private void GameSettings_OnNotificationSettingChange(bool notificationOn)
     {
         // Every pending notification is cancelled first, so turning the setting off clears them

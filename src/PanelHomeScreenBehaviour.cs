@@ -37,6 +37,10 @@ public class PanelHomeScreenBehaviour : MonoBehaviour
         }
     }
 
+    void OnDestroy() {
+        IAPController.OnFinishPurchasedRemoveAd -= IAPController_OnFinishPurchasedRemoveAd;
+    }
+
     IEnumerator Start()
     {
         if (AdController.hasInternet)
@@ -62,6 +66,7 @@ public class PanelHomeScreenBehaviour : MonoBehaviour
                     // leaves an invisible slot.
                     xpImage.GetComponent<CanvasGroup>().alpha = 1f;
                 }
+                www.Dispose();
             } 
             else if (AdController.ShowAd)
             {

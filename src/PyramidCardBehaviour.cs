@@ -154,8 +154,8 @@ public class PyramidCardBehaviour : CardBehaviour {
     /// </summary>
     IEnumerator Blink()
     {
-        yield return new WaitForSeconds(0.5f);
         blink = true;
+        yield return new WaitForSeconds(0.5f);
         while(blink)
         {
             GlowObject.SetActive(!GlowObject.activeSelf);

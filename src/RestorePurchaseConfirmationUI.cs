@@ -16,8 +16,7 @@ public class RestorePurchaseConfirmationUI : MonoBehaviour
     private void OnEnable()
     {
         confirmationUI.SetActive(false);
-        // The listener is added on every enable and never removed, so repeated enables can attach
-        // more than one close listener.
+        // Removed again in OnDisable, so repeated enables attach one close listener.
         okButton.onClick.AddListener(CloseConfirmationUI);
 
         Billing.DidFinishRestoringPurchasesEvent += OnDidFinishRestoringPurchases;
@@ -26,6 +25,7 @@ public class RestorePurchaseConfirmationUI : MonoBehaviour
     private void OnDisable()
     {
         Billing.DidFinishRestoringPurchasesEvent -= OnDidFinishRestoringPurchases;
+        okButton.onClick.RemoveListener(CloseConfirmationUI);
     }
 
     void CloseConfirmationUI()

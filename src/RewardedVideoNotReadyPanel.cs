@@ -41,5 +41,6 @@ public class RewardedVideoNotReadyPanel : MonoBehaviour {
 	void OnDisable()
 	{
 		AdController.RewardedVideoNotReadyEvent -= AdController_RewardedVideoNotReadyEvent;
+		OkButton.onClick.RemoveListener( OnClickOkButton );
 	}
 }

@@ -15,7 +15,7 @@ public class UnityAnalyticsController : MonoBehaviour {
     int GameLose = 0;
     int GamePlayed = 0;
     /// <summary>
-    /// Subscribes in Awake so the first state change is not missed; nothing here ever unsubscribes.
+    /// Subscribes in Awake so the first state change is not missed; OnDestroy unsubscribes.
     /// </summary>
     void Awake () {
         StartTime = Time.time;
@@ -23,6 +23,12 @@ public class UnityAnalyticsController : MonoBehaviour {
         UIManager.OnChangeUIStateEvent += UIManager_OnChangeUIStateEvent;
         UndoController.OnPressUndoEvent += UndoController_OnPressUndoEvent;
         HintController.OnHintButtonPress += HintController_OnHintButtonPress;
+    }
+
+    void OnDestroy () {
+        UIManager.OnChangeUIStateEvent -= UIManager_OnChangeUIStateEvent;
+        UndoController.OnPressUndoEvent -= UndoController_OnPressUndoEvent;
+        HintController.OnHintButtonPress -= HintController_OnHintButtonPress;
     }
 
     void Start () {

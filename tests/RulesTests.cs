@@ -226,3 +226,91 @@ public class CardTests
         Assert.Null(empty.DrawCard());
     }
 }
+
+[Collection("scene")]
+public class CardEffectTests
+{
+    [Fact]
+    public void TwoQuickInvalidMovesLeaveTheCameraWhereItWas()
+    {
+        Dealer.Deal();
+        var camera = Camera.main.transform;
+        var before = camera.position;
+        int invalid = 0;
+        Action<CardGamelogic> count = _ => invalid++;
+        CardGamelogic.InValidMoveEvent += count;
+        foreach (var slot in new[] { 22, 24, 22, 24 })
+            Assert.True(Host.Tap(Dealer.Slot(slot).gameObject));
+        CardGamelogic.InValidMoveEvent -= count;
+        Host.Run(1);
+        Assert.Equal(2, invalid);
+        Assert.Equal(before, camera.position);
+    }
+
+    [Fact]
+    public void ACardUnselectedBeforeItsBlinkBeginsStaysUnlit()
+    {
+        Dealer.Deal();
+        var card = (PyramidCardBehaviour)Dealer.Slot(21);
+        card.StartBlink();
+        card.UnSelected();
+        for (int i = 0; i < 90; i++)
+        {
+            Host.Frame();
+            Assert.False(card.GlowObject.activeSelf);
+        }
+    }
+}
+
+/// <summary>Hints and rewarded videos: controls switched off and on again, and a video used up once shown.</summary>
+[Collection("scene")]
+public class HintAndVideoTests
+{
+    [Fact]
+    public void ReenabledHintButtonsSpendOneHintAPress()
+    {
+        Dealer.Deal();
+        CardGamelogic.HintCount = 3;
+        Scene.Hints.enabled = false;
+        Scene.Hints.enabled = true;
+        Assert.True(Host.Click(Scene.Hints.HintButtons[0].gameObject));
+        Host.Run(2);
+        Assert.Equal(2, CardGamelogic.HintCount);
+    }
+
+    [Fact]
+    public void ReenabledVideoPromptAsksForOneVideoAnOkPress()
+    {
+        Dealer.Deal();
+        int asked = 0;
+        Action notReady = () => asked++;
+        Action<MoPubManager.RewardedVideoData> watched = _ => asked++;
+        AdController.RewardedVideoNotReadyEvent += notReady;
+        MoPubManager.onRewardedVideoReceivedRewardEvent += watched;
+        Scene.RewardPanel.enabled = false;
+        Scene.RewardPanel.enabled = true;
+        CardGamelogic.UndoCount = 0;
+        Assert.True(Host.Click(Scene.Undos.UndoButtons[0].gameObject));
+        Assert.True(Host.Click(Scene.RewardPanel.okButton.gameObject));
+        Host.Run(1);
+        AdController.RewardedVideoNotReadyEvent -= notReady;
+        MoPubManager.onRewardedVideoReceivedRewardEvent -= watched;
+        Assert.Equal(1, asked);
+    }
+
+    [Fact]
+    public void AShownVideoIsUsedUpUntilTheNextOneLoads()
+    {
+        Dealer.Deal();
+        int notReady = 0;
+        Action count = () => notReady++;
+        AdController.RewardedVideoNotReadyEvent += count;
+        typeof(MoPubManager).GetMethod("RewardedVideoLoaded", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { "video" });
+        AdController.ShowVideoReward(false);
+        Assert.Equal(0, notReady);
+        AdController.ShowVideoReward(false);
+        AdController.RewardedVideoNotReadyEvent -= count;
+        Host.Run(1);
+        Assert.Equal(1, notReady);
+    }
+}

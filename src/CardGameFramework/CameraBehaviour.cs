@@ -19,6 +19,7 @@ namespace CardGameFramework
         private void OnDisable()
         {
             CardGamelogic.InValidMoveEvent -= CardBehaviour_OnInValidMove;
+            isShaking = false;
         }
 
         void CardBehaviour_OnInValidMove(CardGamelogic cgl)
@@ -26,9 +27,15 @@ namespace CardGameFramework
             ShakeEffect();
         }
 
+        bool isShaking;
+
+        /// <summary>
+        /// No second shake starts while one runs: it would take the shaken position as its start.
+        /// </summary>
         public void ShakeEffect()
         {
-            StartCoroutine(StartShakeEffect());
+            if (!isShaking)
+                StartCoroutine(StartShakeEffect());
         }
 
         /// <summary>
@@ -37,6 +44,7 @@ namespace CardGameFramework
         /// </summary>
         IEnumerator StartShakeEffect()
         {
+            isShaking = true;
             float time = Time.time;
             float dif = Time.time - time;
             var initPos = transform.position;
@@ -47,6 +55,7 @@ namespace CardGameFramework
                 yield return null;
             }
             transform.position = initPos;
+            isShaking = false;
         }
     }
 }

@@ -193,7 +193,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET; error is set when it fails.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly System.Threading.Tasks.Task<byte[]> request;
@@ -213,6 +213,11 @@ namespace UnityEngine
         }
 
         public void LoadImageIntoTexture(Texture2D texture)
+        {
+        }
+
+        /// <summary>The request holds nothing of its own to release.</summary>
+        public void Dispose()
         {
         }
     }

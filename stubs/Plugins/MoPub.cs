@@ -85,6 +85,8 @@ public static class MoPubManager
     }
 
     public static event Action onInterstitialLoadedEvent;
+    /// <summary>Never raised: the stand-in's interstitials do not expire.</summary>
+    public static event Action onInterstitialExpiredEvent;
     public static event Action onInterstitialDismissedEvent;
     public static event Action<string> onRewardedVideoLoadedEvent;
     public static event Action<RewardedVideoData> onRewardedVideoReceivedRewardEvent;
