@@ -30,16 +30,16 @@ static class Gameplay
         return controller;
     }
 
-    /// <summary>The card prefab: two faces with renderers, a glow, an animator and a collider.</summary>
+    /// <summary>The card prefab: its back and face with renderers, a glow, an animator and a collider.</summary>
     static GameObject Card(string name)
     {
         var card = new GameObject(name);
-        var front = new GameObject("Front");
-        front.AddComponent<Renderer>();
-        front.transform.SetParent(card.transform);
         var back = new GameObject("Back");
         back.AddComponent<Renderer>();
         back.transform.SetParent(card.transform);
+        var face = new GameObject("Face");
+        face.AddComponent<Renderer>();
+        face.transform.SetParent(card.transform);
         var glow = new GameObject("Glow");
         glow.transform.SetParent(card.transform);
         glow.SetActive(false);

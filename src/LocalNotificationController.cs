@@ -19,8 +19,8 @@ public class LocalNotificationController : MonoBehaviour
         {
             if (m_nextLocalNotifSchedule == null)
             {
-                DateTime defaultSchedLocalSchedTime = DateTime.Now.AddSeconds(ServerDataController.Instance.SecondsToFireLocalNotification);
-                string value = PlayerPrefs.GetString("NextScheduleNotif", defaultSchedLocalSchedTime.ToString());
+                DateTime defaultSchedule = DateTime.Now.AddSeconds(ServerDataController.Instance.SecondsToFireLocalNotification);
+                string value = PlayerPrefs.GetString("NextScheduleNotif", defaultSchedule.ToString());
                 m_nextLocalNotifSchedule = DateTime.Parse(value);
             }
             return (DateTime)m_nextLocalNotifSchedule;

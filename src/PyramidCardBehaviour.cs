@@ -21,8 +21,8 @@ public class PyramidCardBehaviour : CardBehaviour {
     public Material activeMat;
     public RectTransform scoreBoard;
 
-    private Renderer child0;
-    private Renderer child1;
+    private Renderer backRenderer;
+    private Renderer faceRenderer;
 
     public static Text floatingPoints;
 
@@ -30,8 +30,8 @@ public class PyramidCardBehaviour : CardBehaviour {
     private void OnEnable()
     {
         originalPosition = Vector3.zero;
-        child0 = transform.GetChild(0).GetComponent<Renderer>();
-        child1 = transform.GetChild(1).GetComponent<Renderer>();
+        backRenderer = transform.GetChild(0).GetComponent<Renderer>();
+        faceRenderer = transform.GetChild(1).GetComponent<Renderer>();
     }
 
     public override void Unblock()
@@ -48,8 +48,8 @@ public class PyramidCardBehaviour : CardBehaviour {
 
         } else
         {
-            child0.material = activeMat;
-            child1.material = activeFaceMat;
+            backRenderer.material = activeMat;
+            faceRenderer.material = activeFaceMat;
         }
    }
 
@@ -63,8 +63,8 @@ public class PyramidCardBehaviour : CardBehaviour {
 
         } else
         {
-            child0.material = inactiveMat;
-            child1.material = inactiveFaceMat;
+            backRenderer.material = inactiveMat;
+            faceRenderer.material = inactiveFaceMat;
         }
     }
 
@@ -88,8 +88,8 @@ public class PyramidCardBehaviour : CardBehaviour {
     {
 
         
-            child0.material = inactiveMat;
-            child1.material = inactiveFaceMat;
+            backRenderer.material = inactiveMat;
+            faceRenderer.material = inactiveFaceMat;
         
     
         Interactable = false;
@@ -113,8 +113,8 @@ public class PyramidCardBehaviour : CardBehaviour {
     /// </summary>
     private IEnumerator EnableActiveCard()
     {
-        child0.material = activeMat;
-        child1.material = activeFaceMat;
+        backRenderer.material = activeMat;
+        faceRenderer.material = activeFaceMat;
         Interactable = true;
 
         
@@ -131,10 +131,10 @@ public class PyramidCardBehaviour : CardBehaviour {
        
     }
 
-    public override bool IsValidMove(Card moveToCar)
+    public override bool IsValidMove(Card moveToCard)
     {
         // Two cards pair when their values sum to 13, for example 6 and 7.
-        return GetCard().GetCardIntValue() + moveToCar.GetCardIntValue() == 13;
+        return GetCard().GetCardIntValue() + moveToCard.GetCardIntValue() == 13;
     }
 
     public override void Undo(List<ValidMoveInfo> info)

@@ -13,16 +13,16 @@ namespace CardGameFramework
 
         private void OnEnable()
         {
-            CardGamelogic.InValidMoveEvent += CardBehaviour_OnInValidMove;
+            CardGamelogic.InValidMoveEvent += CardGamelogic_InValidMoveEvent;
         }
 
         private void OnDisable()
         {
-            CardGamelogic.InValidMoveEvent -= CardBehaviour_OnInValidMove;
+            CardGamelogic.InValidMoveEvent -= CardGamelogic_InValidMoveEvent;
             isShaking = false;
         }
 
-        void CardBehaviour_OnInValidMove(CardGamelogic cgl)
+        void CardGamelogic_InValidMoveEvent(CardGamelogic cgl)
         {
             ShakeEffect();
         }

@@ -168,7 +168,7 @@ namespace CardGameFramework
             return gameLogic.IsCardCanMove(this);
         }
 
-        public virtual bool IsValidMove(Card moveToCar)
+        public virtual bool IsValidMove(Card moveToCard)
         {
             return true;
         }
