@@ -347,7 +347,7 @@ public class GameServicesManager : MonoBehaviour
         int achievementTotalNoOfSteps = NPBinding.GameServices.GetNoOfStepsForCompletingAchievement(_achievementGID);
 
         // 3 completed steps of 10 gives 30. A count above the step total gives more than 100.
-        double _progress = ((double)noOfCompletedSteps / (double)achievementTotalNoOfSteps) * 100f;
+        double _progress = ((double)noOfCompletedSteps / achievementTotalNoOfSteps) * 100f;
 
         // Reports progress for the achievement with global identifier
         NPBinding.GameServices.ReportProgressWithGlobalID(_achievementGID, _progress, (_status, _error) =>

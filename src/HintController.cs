@@ -176,8 +176,7 @@ public class HintController : MonoBehaviour
 		// plays instead.
 		if (CardGamelogic.HintCount == 0)
 		{
-			var hasInternet = AdController.hasInternet;
-			if(hasInternet)
+			if(AdController.hasInternet)
 			{
 				Utilities.DebugLog("has internet");
 				if( OnOutOfHintPress != null)
