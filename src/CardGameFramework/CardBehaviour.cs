@@ -117,7 +117,7 @@ namespace CardGameFramework
                 // update slot for chidren card
                 if (childCard != null)
                 {
-                    childCard.CardSlot = value + 7;
+                    childCard.CardSlot = value + Constants.NUM_CARD_COLUMNS;
                 }
             }
         }
